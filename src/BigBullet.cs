@@ -20,8 +20,8 @@ public class BigBullet : ProjectileBase
 
     public void Update()
     {
-        // Ages the projectile by scaled time; once 10 seconds have passed, removeProjectile is
-        // called every frame.
+        // Ages the projectile by scaled time; once 10 seconds have passed, removeProjectile
+        // destroys it at the end of that frame.
         if(timer < lifespan)
         {
             timer += Time.deltaTime;
@@ -48,10 +48,7 @@ public class BigBullet : ProjectileBase
 
     public override void removeProjectile()
     {
-        foreach (GameObject proj in bullets)
-        {
-            Destroy(this.gameObject);
-        }
+        Destroy(this.gameObject);
         bullets.Clear();
     }
 
