@@ -20,7 +20,15 @@ public static class Program
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
-            if (!Execute(line)) Console.WriteLine(Help);
+            // As Unity's console does, a script's exception is logged and the game goes on.
+            try
+            {
+                if (!Execute(line)) Console.WriteLine(Help);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine((e.InnerException ?? e).GetType().Name + ": " + (e.InnerException ?? e).Message);
+            }
         }
     }
 

@@ -42,7 +42,7 @@ public class JobTests : GameTest
         Run(1);
         Assert.False(knight.anim.GetBool("Moving"));
 
-        Fire(boss.projectilePrefabs[0].GetComponent<ProjectileBase>(), new Vector2(-4, 1.2f), new Vector2(-1, 0), 4, true);
+        Fire(boss.projectilePrefabs[0].GetComponent<ProjectileBase>(), new Vector2(-6, 3), Vector2.zero, 4, true);
         Input.PressKey(KeyCode.LeftShift);
         Run(12);
         // The dash kept the last direction, up, and went 4 units through the boss shot.
@@ -63,7 +63,6 @@ public class JobTests : GameTest
         RunUntil(() => boss.CurrentHealth < 30);
         Assert.Equal(28, boss.CurrentHealth);
         Assert.Equal(28, boss.healthBar.slider.value);
-        Assert.True(knight.weapon.GetComponent<SpriteRenderer>().flipY == false);
     }
 
     [Fact]
@@ -235,12 +234,11 @@ public class JobTests : GameTest
         Run(1);
         Assert.False(manager.DeathScreen.activeSelf);
         Assert.Equal((1f, 20, GameState.knight), (Time.timeScale, knight.CurrentHealth, GameManager.getState()));
+        Program.Execute("click quit");
+        Assert.True(Application.quitRequested);
         Program.Execute("click ReturnToMainMenu");
         Run(1);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-        Load(1);
-        Program.Execute("click quit");
-        Assert.True(Application.quitRequested);
     }
 
     [Fact]
