@@ -130,12 +130,6 @@ namespace UnityEngine
             return Colliders(layerMask).Where(c => c.Overlaps(point, size)).ToArray();
         }
 
-        private static Vector2 Velocity(Collider2D collider)
-        {
-            Rigidbody2D body = collider.GetComponent<Rigidbody2D>();
-            return body == null ? Vector2.zero : body.velocity;
-        }
-
         /// <summary>One physics step: moves the rigidbodies, then sends OnCollisionEnter2D for new contacts.</summary>
         internal static void Simulate()
         {
@@ -143,14 +137,16 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
 
             Collider2D[] all = Colliders(~0).ToArray();
+            Rigidbody2D[] bodies = all.Select(c => c.GetComponent<Rigidbody2D>()).ToArray();
+            Vector2[] moved = bodies.Select(body => body == null ? Vector2.zero : body.velocity * Time.fixedDeltaTime).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider2D a = all[i], b = all[j];
-                    if ((a.GetComponent<Rigidbody2D>() != null || b.GetComponent<Rigidbody2D>() != null)
+                    if ((bodies[i] != null || bodies[j] != null)
                         && !ignoredPairs.Contains((a, b)) && !ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))
-                        && a.Overlaps(b.transform.position, b.size, (Velocity(a) - Velocity(b)) * Time.fixedDeltaTime))
+                        && a.Overlaps(b.transform.position, b.size, moved[i] - moved[j]))
                         now.Add((a, b));
                 }
             foreach ((Collider2D a, Collider2D b) in now)
