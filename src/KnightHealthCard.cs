@@ -14,7 +14,7 @@ public class KnightHealthCard : UpgradeCardBase
 
     public override void apply()
     {
-        // Raises the maximum by 20. Current health refills after the card is picked.
-        player.upgradeHealth(player.maxHealth + 20);
+        // Raises the maximum by healthBonus. Current health refills after the card is picked.
+        player.upgradeHealth(player.maxHealth + healthBonus);
     }
 }
