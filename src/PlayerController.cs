@@ -289,17 +289,17 @@ public class PlayerController : UnitAbstract
     }
 
     /// <summary>
-    /// The parameter is a world target position, here the boss. The cross product with forward
+    /// target is a world position, here the boss's. The cross product with forward
     /// gives the perpendicular used as the up axis, so the weapon's right side points at the
     /// target.
     /// </summary>
-    private Quaternion rotateSprite(Vector2 mouse)
+    private Quaternion rotateSprite(Vector2 target)
     {
         SpriteRenderer sprite = weapon.GetComponent<SpriteRenderer>();
-        Vector3 cross = Vector3.Cross((Vector2)transform.position - mouse, Vector3.forward);
+        Vector3 cross = Vector3.Cross((Vector2)transform.position - target, Vector3.forward);
         weapon.transform.rotation = Quaternion.LookRotation(Vector3.forward, cross);
         // Flips the sprite when the target is on the left so the weapon is not drawn upside down.
-        if (mouse.x < transform.position.x)
+        if (target.x < transform.position.x)
         {
             sprite.flipY = true;
         }
