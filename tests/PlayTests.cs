@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>One test a job of the game, played through the example's scenes.</summary>
-public class JobTests : GameTest
+/// <summary>Plays the game through the example's scenes, one test for each thing a player does.</summary>
+public class PlayTests : GameTest
 {
     [Fact]
     public void MainMenuOpensPanelsBeginsAndQuits()
